@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class CalibrationHandle : MonoBehaviour
+{
+	public Transform handle;
+
+	public Transform reference;
+
+	public Transform model_Handle;
+
+	public Transform model_Reference;
+
+	private void Start()
+	{
+	}
+
+	private void Update()
+	{
+		this.CorrectTransform();
+	}
+
+	private void CorrectTransform()
+	{
+		this.model_Handle.localRotation = Quaternion.Euler(new Vector3(this.handle.transform.rotation.eulerAngles.x, this.handle.transform.rotation.eulerAngles.y, this.handle.transform.rotation.eulerAngles.z));
+	}
+
+	public void ActiveModel(bool active)
+	{
+		this.model_Handle.gameObject.SetActive(active);
+		this.model_Reference.gameObject.SetActive(active);
+	}
+}
