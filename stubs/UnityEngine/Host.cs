@@ -628,7 +628,6 @@ namespace UnityEngine
             Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceComparer.Instance);
             List<Component> pairs = new List<Component>();
             GameObject clone = null;
-            SceneData outer = building;
             Defer(() =>
             {
                 clone = CloneTree(source, null, map, pairs);
