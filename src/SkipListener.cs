@@ -17,8 +17,8 @@ public class SkipListener : MonoBehaviour {
         Transform canvas = transform.GetChild(0).GetChild(0).GetChild(0);
         translation = canvas.GetComponentInChildren<Image>();
         textGroup = canvas.GetComponentInChildren<CanvasGroup>();
-        textGroup.gameObject.SetActive(false);
         progress = textGroup.transform.GetComponentInChildren<Image>();
+        textGroup.gameObject.SetActive(false);
     }
 
     void Update() {
