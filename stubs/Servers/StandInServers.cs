@@ -13,7 +13,7 @@ using System.Threading.Tasks;
 public class StandInServers : IDisposable
 {
     public int Port { get; }
-    public List<KeyValuePair<string, Dictionary<string, string>>> Forms = new List<KeyValuePair<string, Dictionary<string, string>>>();
+    readonly List<KeyValuePair<string, Dictionary<string, string>>> Forms = new List<KeyValuePair<string, Dictionary<string, string>>>();
 
     HttpListener listener;
 
