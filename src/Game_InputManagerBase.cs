@@ -98,8 +98,7 @@ public class Game_InputManagerBase : MonoBehaviour
 
     protected void Awake()
     {        
-        // Always chooses Daydream, whatever the serialized inputMode says.
-        SetMode(InputMode.Daydream);
+        SetMode(inputMode);
     }
 
     void SetMode(InputMode m)

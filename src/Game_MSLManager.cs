@@ -156,6 +156,7 @@ public class Game_MSLManager : MonoBehaviour{
            steerRef += steerSpeed * Time.deltaTime;
 
        }
+       else RotateStop();
 
    }
 
