@@ -16,7 +16,6 @@ public class ServerTests : EngineTest, IDisposable
     {
         base.Dispose();
         server.Dispose();
-        SystemInfo.operatingSystem = null;
     }
 
     static void Point(int port) { Environment.SetEnvironmentVariable("WWW_HOST", "127.0.0.1:" + port); }

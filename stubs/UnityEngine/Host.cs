@@ -95,6 +95,7 @@ namespace UnityEngine
             VR.VRSettings.renderScale = 1;
             VR.VRSettings.renderViewportScale = 1;
             Resources.cache.Clear();
+            SystemInfo.operatingSystem = null;
         }
 
         internal static void Log(string message, bool error)
