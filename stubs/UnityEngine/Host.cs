@@ -383,8 +383,9 @@ namespace UnityEngine
 
         static void CallAll(string name, bool startedOnly = true)
         {
-            foreach (MonoBehaviour mb in behaviours.ToArray())
-                if (Runs(mb) && (mb.started || !startedOnly)) Call(mb, name);
+            // A script enabled during the pass waits for the next one, as the engine's update lists do.
+            foreach (MonoBehaviour mb in behaviours.FindAll(b => Runs(b) && (b.started || !startedOnly)))
+                if (Runs(mb)) Call(mb, name);
         }
 
         public static void Frame(float dt)

@@ -19,6 +19,7 @@ namespace UnityEngine
     public class WWW
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+        static List<Task> tasks = new List<Task>();
 
         Task task;
         string body = "";
@@ -29,7 +30,13 @@ namespace UnityEngine
         public WWW(string url, WWWForm form)
         {
             task = Send(url, form);
+            tasks.RemoveAll(t => t.IsCompleted);
+            tasks.Add(task);
         }
+
+        /// <summary>Host: waits in real time, playing no frame, until every request has its answer;
+        /// false when one has none after maxSeconds.</summary>
+        public static bool WaitForAnswers(float maxSeconds) { return Task.WaitAll(tasks.ToArray(), TimeSpan.FromSeconds(maxSeconds)); }
 
         public bool isDone { get { return task.IsCompleted; } }
         public string text { get { return task.IsCompleted ? body : ""; } }
