@@ -31,7 +31,6 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
         public static void DontDestroyOnLoad(Object target) { Engine.DontDestroyOnLoad(target); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Instantiate(original); }
-        public static Object Instantiate(Object original) { return Engine.Instantiate(original); }
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             List<T> found = new List<T>();
@@ -53,7 +52,6 @@ namespace UnityEngine
         internal Transform _transform;
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -222,7 +220,7 @@ namespace UnityEngine
         Quaternion _localRotation = Quaternion.identity;
         Vector3 _localScale = Vector3.one;
 
-        public Transform parent { get { return _parent; } set { SetParent(value); } }
+        public Transform parent { get { return _parent; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public Transform FindChild(string name)
@@ -256,6 +254,7 @@ namespace UnityEngine
         public Quaternion localRotation { get { return _localRotation; } set { _localRotation = value; } }
         public Vector3 localScale { get { return _localScale; } set { _localScale = value; } }
         public Vector3 localEulerAngles { get { return _localRotation.eulerAngles; } set { _localRotation = Quaternion.Euler(value); } }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
         public Vector3 lossyScale { get { return _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); } }
 
         public Vector3 position
@@ -268,7 +267,6 @@ namespace UnityEngine
             get { return _parent == null ? _localRotation : _parent.rotation * _localRotation; }
             set { _localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
         }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
         public Vector3 up { get { return rotation * Vector3.up; } }
         public Vector3 right { get { return rotation * Vector3.right; } }

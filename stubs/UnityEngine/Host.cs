@@ -12,7 +12,6 @@ namespace UnityEngine
     internal class SceneData
     {
         public string name;
-        public int buildIndex = -1;
         public Material skybox;
         public Color ambientSkyColor;
     }
@@ -401,7 +400,6 @@ namespace UnityEngine
                 load.Value.isDone = true;
             }
 
-            Time.unscaledDeltaTime = dt;
             Time.deltaTime = dt * Time.timeScale;
             time += Time.deltaTime;
 
@@ -569,7 +567,6 @@ namespace UnityEngine
             SceneData scene = new SceneData
             {
                 name = def.name,
-                buildIndex = Host.sceneDefs.IndexOf(def),
                 skybox = def.skybox,
                 ambientSkyColor = def.ambient
             };
@@ -710,7 +707,6 @@ namespace UnityEngine
     public sealed class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float timeScale = 1;
         public const float fixedDeltaTime = 0.02f;
         public static float time { get { return (float)Engine.time; } }
@@ -725,7 +721,6 @@ namespace UnityEngine.SceneManagement
     {
         internal SceneData data;
         public string name { get { return data == null ? null : data.name; } }
-        public int buildIndex { get { return data == null ? -1 : data.buildIndex; } }
         public bool isLoaded { get { return data != null && Engine.scenes.Contains(data); } }
     }
 

@@ -9,8 +9,6 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
     public class Collision
@@ -84,8 +82,6 @@ namespace UnityEngine
         }
     }
 
-    public enum ForceMode { Force }
-
     public class Rigidbody : Component
     {
         public Vector3 velocity, angularVelocity, centerOfMass;
@@ -110,8 +106,7 @@ namespace UnityEngine
 
     public struct JointMotor
     {
-        public float targetVelocity, force;
-        public bool freeSpin;
+        public float targetVelocity;
     }
 
     public struct JointLimits
@@ -159,7 +154,7 @@ namespace UnityEngine
                 if ((layerMask & (1 << c.gameObject.layer)) == 0 || !c.Raycast(ray, out d) || d > best) continue;
                 best = d;
                 found = true;
-                hitInfo = new RaycastHit { collider = c, distance = d, point = ray.origin + ray.direction * d };
+                hitInfo = new RaycastHit { collider = c, point = ray.origin + ray.direction * d };
             }
             return found;
         }
