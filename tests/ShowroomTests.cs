@@ -197,6 +197,32 @@ public class ShowroomTests : EngineTest
     }
 
     [Fact]
+    public void HoldingPagesOnAfterAPauseThenFasterAndSwapsTheTextureEvery32Slides()
+    {
+        LoadShowroom();
+        Host.Play(1);
+        HistoryManager h = main.GetComponent<HistoryManager>();
+        h.titles = h.instructions = new string[40];
+        for (int i = 0; i < 40; i++) h.titles[i] = "T" + (i + 1);
+        h.years = new int[40];
+        h.texMovies = new[] { new Texture(), new Texture() };
+        main.mode = Mode.History_Slide;
+        Host.Play(1);
+        Text title = Find<Text>("Text_Title");
+        Touch(0.8f, 0.5f, true);
+        Assert.Equal("T2", title.text);
+        Host.Play(0.7f);
+        Assert.Equal("T3", title.text);
+        Host.Play(0.7f);
+        Assert.Equal("T4", title.text);
+        Host.Play(1);
+        Assert.Equal("T7", title.text);
+        Host.Play(3.85f);
+        Assert.Equal("T33", title.text);
+        Assert.Same(h.texMovies[1], GameObject.Find("Left").GetComponent<MeshRenderer>().material.GetTexture("_Tex_Movie"));
+    }
+
+    [Fact]
     public void AimedPartZoomsInAndBack()
     {
         LoadShowroom();
