@@ -112,6 +112,26 @@ public class GameTests : EngineTest
     }
 
     [Fact]
+    public void TouchModesSplitThePadIntoZonesWithTheCentreFirst()
+    {
+        Load("Zones", () => InputManager<Game_InputManager_MSL>(false));
+        Game_InputManager_MSL input = Game_InputManager_MSL.instance;
+        input.touchMode = Game_InputManagerBase.TouchMode.LRUDC;
+        Touch(0.5f, 0.6f);
+        Assert.Equal(Game_InputManagerBase.TouchPadPos.Center, input.touchPadPos);
+        Assert.Equal(Game_InputManagerBase.TouchPadState.Touching, input.touchPadState);
+        Touch(0.5f, 0.9f, true);
+        Assert.Equal(Game_InputManagerBase.TouchPadPos.Down, input.touchPadPos);
+        Assert.Equal(Game_InputManagerBase.TouchPadState.Clicking, input.touchPadState);
+        input.touchMode = Game_InputManagerBase.TouchMode.LR;
+        Touch(0.6f, 0.1f);
+        Assert.Equal(Game_InputManagerBase.TouchPadPos.Right, input.touchPadPos);
+        Release();
+        Assert.Equal(Game_InputManagerBase.TouchPadPos.None, input.touchPadPos);
+        Assert.Equal(Game_InputManagerBase.TouchPadState.None, input.touchPadState);
+    }
+
+    [Fact]
     public void FlightReadoutsFollowTheirObjects()
     {
         Text[] t = new Text[4];
