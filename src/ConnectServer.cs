@@ -39,7 +39,7 @@ public class ConnectServer : MonoBehaviour
 
     void OutputDeviceData()
     {
-        StartCoroutine(OutputPost("http://telemetry.example/Daydream/MarsData/DeviceID.php", dic_DeviceInfo));
+        StartCoroutine(OutputPost("https://telemetry.example/Daydream/MarsData/DeviceID.php", dic_DeviceInfo));
     }
 
 

@@ -194,6 +194,7 @@ public class GVRInput_Game : GVRInput_Experience
 		if (!GvrController.IsTouching && this.touched && !this.isgameOver)
 		{
 			this.touched = false;
+			this.touchPos = TouchPos.NONE;
 			this.SetValue("DPad_H", 0f);
 			this.SetValue("DPad_V", 0f);
 			this.SetValue("R2", 0f);

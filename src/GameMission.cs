@@ -188,6 +188,7 @@ public class GameMission : MonoBehaviour
 		if (this.mission_Time > 3f)
 		{
 			this.mission_Time = 0f;
+			this.FinishMission();
 			this.gvrInput.rotate_Row = true;
 			this.gvrInput.rotate_Piatch = true;
 			base.GetComponent<PlayMakerFSM>().enabled = true;

@@ -253,11 +253,12 @@ public class Game_MSLManager : MonoBehaviour{
                SetSteerLimits(wheels[wheelDic["RL"]].steer, Calculate_Angle("RL", value));
                SetSteerLimits(wheels[wheelDic["RR"]].steer, Calculate_Angle("RR", value));
 
+               _steerRef = value;
+               UpdateInfoForRotate();
                Set_RatioByRotation();
 
 
                refTrans.localRotation = Quaternion.Euler(0, 0, value);
-               _steerRef = value;
 
 
 
@@ -353,7 +354,7 @@ public class Game_MSLManager : MonoBehaviour{
                }
 
 
-               wheels.ForEach((obj) => { SetMotor(obj.motor, value); });
+               wheels.ForEach((obj) => { SetMotor(obj.motor, value * ratioByRotation[wheels.IndexOf(obj)]); });
 
                _velocity = value;
                steerChanged = false;

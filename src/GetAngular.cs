@@ -23,7 +23,7 @@ public class GetAngular : MonoBehaviour
 
 	private string Shorten(float value)
 	{
-		string str = value.ToString();
+		string str = value.ToString("0.#########");
 		return (str.Length > 4) ? str.Substring(0, 4) : str;
 	}
 }

@@ -59,10 +59,17 @@ public class Get_DayDream : MonoBehaviour
 				{
 					'|'
 				});
-				this.Gyro = new Vector4(float.Parse(this.Serd[1]), float.Parse(this.Serd[2]), float.Parse(this.Serd[3]), float.Parse(this.Serd[0]));
+				lock (this)
+				{
+					this.Gyro = new Vector4(float.Parse(this.Serd[1]), float.Parse(this.Serd[2]), float.Parse(this.Serd[3]), float.Parse(this.Serd[0]));
+				}
 				this.TouchTarget = this.Serd[4];
 				this.TouchButton = this.Serd[5];
 				this.TouchPos = new Vector2(float.Parse(this.Serd[6]), float.Parse(this.Serd[7]));
+			}
+			catch (ObjectDisposedException)
+			{
+				return;
 			}
 			catch
 			{
@@ -72,9 +79,17 @@ public class Get_DayDream : MonoBehaviour
 
 	private void Update()
 	{
-		this.GyroRot[0] = this.Gyro.x;
-		this.GyroRot[1] = this.Gyro.y;
-		this.GyroRot[2] = this.Gyro.z;
-		this.GyroRot[3] = this.Gyro.w;
+		lock (this)
+		{
+			this.GyroRot[0] = this.Gyro.x;
+			this.GyroRot[1] = this.Gyro.y;
+			this.GyroRot[2] = this.Gyro.z;
+			this.GyroRot[3] = this.Gyro.w;
+		}
+	}
+
+	private void OnDestroy()
+	{
+		this.Get_Client.Close();
 	}
 }

@@ -115,7 +115,7 @@ public class HistoryManager : MonoBehaviour {
 
 			// i advances by 1/lerpTime per second. With the default lerpTime of 1 it runs from 0
 			// to 1 in one second, while the image curves read 2*i and so finish in the first half.
-			while (i < lerpTime) {
+			while (i < 1) {
 				i += deltaPerSecond * Time.deltaTime;
 
                 if (textGroup) {

@@ -5,7 +5,7 @@ public class ServerManager : MonoBehaviour
 {
     public static ServerManager Instance;
 
-    string ipurl = "http://telemetry.example/Daydream/MarsData/UpdateData.php";
+    string ipurl = "https://telemetry.example/Daydream/MarsData/UpdateData.php";
 
     void Awake()
     {
@@ -37,6 +37,7 @@ public class ServerManager : MonoBehaviour
         {
             Debug.Log("error is " + www.error);
 
+            yield return new WaitForSeconds(30);
             StartCoroutine(OutputPost(data));
         }
         else

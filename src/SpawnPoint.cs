@@ -17,7 +17,7 @@ public class SpawnPoint : MonoBehaviour
 
 	private void SetPos()
 	{
-		this.Player.position = base.transform.position - base.transform.forward * (float)this.offset + new Vector3(UnityEngine.Random.insideUnitCircle.x * (float)this.offsetSphere, UnityEngine.Random.insideUnitCircle.y * (float)this.offsetSphere, 0f);
+		this.Player.position = base.transform.position - base.transform.forward * (float)this.offset + (Vector3)(UnityEngine.Random.insideUnitCircle * (float)this.offsetSphere);
 	}
 
 	private void LookAt()

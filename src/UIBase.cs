@@ -123,8 +123,8 @@ public class UIBase : MonoBehaviour {
             }
             if (gvrInput_Game && gvrInput_Game.gameObject.GetComponent<Handle>())
             {
-                gvrInput_Game.gameObject.GetComponent<Handle>().enabled = true;
-                gvrInput_Game.gameObject.GetComponent<CalibrationHandle>().enabled = true;
+                gvrInput_Game.gameObject.GetComponent<Handle>().enabled = isClosing;
+                gvrInput_Game.gameObject.GetComponent<CalibrationHandle>().enabled = isClosing;
             }
 
             // Audio and time are frozen only while the menu is open; closing it restores timeScale

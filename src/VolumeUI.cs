@@ -76,10 +76,10 @@ public class VolumeUI : MonoBehaviour {
     }
 
     IEnumerator Close() {
-        yield return new WaitForSeconds(1);
+        yield return new WaitForSecondsRealtime(1);
 
         while (UIGroup.alpha > 0) {
-            UIGroup.alpha -= Time.deltaTime;
+            UIGroup.alpha -= deltaTime;
             yield return 0;
         }
 

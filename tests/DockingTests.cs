@@ -59,6 +59,8 @@ public class DockingTests : EngineTest
         Assert.Equal(0, Float(fsm, "R2"));
         Release();
         Assert.Equal(0, Float(fsm, "L2"));
+        Touch(0.1f, 0.1f);
+        Assert.Equal(0, Float(fsm, "L2"));
     }
 
     [Fact]
@@ -119,5 +121,6 @@ public class DockingTests : EngineTest
         Host.Play(3.2f);
         Assert.True(input.rotate_Row && input.rotate_Piatch && input.rotate_Yaw);
         Assert.True(missions.GetComponent<PlayMakerFSM>().enabled);
+        Assert.Equal("Try to dock to the MTV", mission.text);
     }
 }

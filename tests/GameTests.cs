@@ -100,6 +100,10 @@ public class GameTests : EngineTest
 
         Hold(keys, 'L', false, 0.5f);
         steer(-1);
+        // Turning left, the inner (left) wheels turn slower than the outer ones.
+        Assert.True(Math.Abs(wheels["ML"].motor.targetVelocity) < Math.Abs(wheels["MR"].motor.targetVelocity) - 1);
+        Hold(keys, 'U', false, 1.2f);
+        motors(40, "FL FR ML MR");
         Hold(keys, 'R', false, 1.5f);
         steer(1);
         Hold(keys, ' ', false, 1.2f);

@@ -225,6 +225,10 @@ public class ScreenTests : EngineTest
         send("1|0|0|0|Menu|None|0.5|0.5");
         Assert.True(Host.PlayUntil(() => phone.TouchTarget == "Menu"));
         Assert.Equal(new Vector2(0.5f, 0.5f), phone.TouchPos);
+
+        // Reloading the scene frees the port for the new one.
+        Load("Map_Phone", () => (phone = Add<Get_DayDream>("Get_DayDream")).GyroMesh = Make("Gyro").transform);
+        Assert.True(Host.PlayUntil(() => { send("1|0|0|0|Again|None|0.5|0.5"); return phone.TouchTarget == "Again"; }));
     }
 
     [Fact]

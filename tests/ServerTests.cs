@@ -53,8 +53,13 @@ public class ServerTests : EngineTest, IDisposable
 
         Point(9);
         ServerManager.Instance.Server_UpdateData(DataType.Quality_Low, "0");
-        Assert.True(Until(() => Host.Logs.Count(l => l.StartsWith("error is")) > 1));
+        Func<int> errors = () => Host.Logs.Count(l => l.StartsWith("error is"));
+        Assert.True(Until(() => errors() == 1));
+        Assert.False(Host.PlayUntil(() => errors() > 1, 0.5f, 0));
         Point(server.Port);
+        Host.Play(29.9f);
+        Assert.Equal(2, Sent(data).Count);
+        Host.Play(0.2f);
         Assert.True(Until(() => Sent(data).Count == 3));
         Assert.Equal("DataName=Quality_Low&DeviceID=" + id + "&DataValue=0", Sent(data)[2]);
     }

@@ -140,7 +140,7 @@ namespace UnityEngine
         static int deferDepth, assetDepth;
         static List<Component> pendingAwake = new List<Component>();
         static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
-        public static double time;
+        public static double time, realtime;
         public static int frameCount;
         static double fixedAccumulator;
 
@@ -365,12 +365,15 @@ namespace UnityEngine
             c.waiting = c.routine.Current;
             WaitForSeconds wait = c.waiting as WaitForSeconds;
             if (wait != null) c.resumeAt = time + wait.seconds;
+            WaitForSecondsRealtime realWait = c.waiting as WaitForSecondsRealtime;
+            if (realWait != null) c.resumeAt = realtime + realWait.seconds;
         }
 
         static bool Ready(Coroutine c)
         {
             object w = c.waiting;
             if (w is WaitForSeconds) return time >= c.resumeAt;
+            if (w is WaitForSecondsRealtime) return realtime >= c.resumeAt;
             if (w is AsyncOperation) return ((AsyncOperation)w).isDone;
             if (w is WWW) return ((WWW)w).isDone;
             if (w is Coroutine) return ((Coroutine)w).done;
@@ -402,6 +405,7 @@ namespace UnityEngine
 
             Time.deltaTime = dt * Time.timeScale;
             time += Time.deltaTime;
+            realtime += dt;
 
             foreach (var d in delayedDestroys.ToArray())
             {

@@ -1,4 +1,4 @@
-// Stand-in for the engine's WWW and WWWForm: a real HTTP request; WWW_HOST (host:port) redirects it.
+// Stand-in for the engine's WWW and WWWForm: a real HTTP request; WWW_HOST (host:port) redirects it, over plain HTTP.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -51,6 +51,7 @@ namespace UnityEngine
                 if (!string.IsNullOrEmpty(host))
                 {
                     var target = new Uri("http://" + host);
+                    uri.Scheme = target.Scheme;
                     uri.Host = target.Host;
                     uri.Port = target.Port;
                 }
