@@ -21,7 +21,7 @@ public class CalibrationHandle : MonoBehaviour
 
 	private void CorrectTransform()
 	{
-		this.model_Handle.localRotation = Quaternion.Euler(new Vector3(this.handle.transform.rotation.eulerAngles.x, this.handle.transform.rotation.eulerAngles.y, this.handle.transform.rotation.eulerAngles.z));
+		this.model_Handle.localRotation = Quaternion.Euler(this.handle.rotation.eulerAngles);
 	}
 
 	public void ActiveModel(bool active)

@@ -34,8 +34,7 @@ public class CreatData : MonoBehaviour
         else
         {
             #region 提取 系统版本
-            string _IOS = SystemText.Substring(0, 10);
-            _text_Android = _IOS;
+            _text_Android = SystemText.Substring(0, 10);
             #endregion
         }
         return _text_Android;
@@ -44,20 +43,15 @@ public class CreatData : MonoBehaviour
 
     public string GetPhoneModel()
     {
-        string DeviceModel = SystemInfo.deviceModel;
-        return DeviceModel;
+        return SystemInfo.deviceModel;
     }
     public string VersionNum()
     {
-        string App_Version = Application.version;
-
-        return App_Version;
+        return Application.version;
     }
 
     public string DeviceID()
     {
-        string UniqueDeviceID = SystemInfo.deviceUniqueIdentifier;
-
-        return UniqueDeviceID;
+        return SystemInfo.deviceUniqueIdentifier;
     }
 }

@@ -1,5 +1,4 @@
 using Holoville.HOTween;
-using Holoville.HOTween.Core;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -26,9 +25,9 @@ public class FadeIn : MonoBehaviour
 	private IEnumerator StartScene(float t, int num)
 	{
 		yield return new WaitForSeconds(t);
-		HOTween.To(this.fadeInImage, 3f, new TweenParms().Prop("color", Color.black).OnComplete(new TweenDelegate.TweenCallback(delegate
+		HOTween.To(this.fadeInImage, 3f, new TweenParms().Prop("color", Color.black).OnComplete(delegate
 		{
 			SceneManager.LoadScene(num);
-		})));
+		}));
 	}
 }

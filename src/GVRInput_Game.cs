@@ -75,12 +75,12 @@ public class GVRInput_Game : GVRInput_Experience
 
 	private void InitGamePadEvents()
 	{
-		this.DpadTouchingEvent = new Action(this.DpadTouched);
+		this.DpadTouchingEvent = this.DpadTouched;
 		if (this.move_Forward_Back || this.canMove)
 		{
-			this.DpadClickEvent = new Action(this.DpadClicked);
+			this.DpadClickEvent = this.DpadClicked;
 		}
-		this.DpadTouchUpEvent = new Action(this.DpadTouchUped);
+		this.DpadTouchUpEvent = this.DpadTouchUped;
 		this.InitValue();
 	}
 

@@ -72,7 +72,7 @@ public class GameMission : MonoBehaviour
 		this.mission.isCompleted = false;
 		this.mission.missionCode = _missionCode;
 		this.mission.missionText = _missionText;
-		this.mission.Action_DoingMission = new Action(this.Missioning);
+		this.mission.Action_DoingMission = this.Missioning;
 		return this.mission;
 	}
 

@@ -64,7 +64,7 @@ public class Game_CollisionTest : MonoBehaviour {
 	void OnDrawGizmos()
     {
 		Gizmos.color = hit ? Color.green : Color.red;
-		Gizmos.DrawMesh(mesh, transform.position, transform.rotation, Vector3.one * 1f);
+		Gizmos.DrawMesh(mesh, transform.position, transform.rotation, Vector3.one);
     }
 
 }

@@ -11,7 +11,7 @@ public class Game_MAVManager : MonoBehaviour {
 
     void Awake() {
         MAV = GameObject.Find("Veh_MAV_Landing").GetComponent<Rigidbody>();
-        MAV.GetComponent<Rigidbody>().centerOfMass = -Vector3.forward * centerOfMass;
+        MAV.centerOfMass = -Vector3.forward * centerOfMass;
     }
 
     void Start() {
@@ -24,14 +24,14 @@ public class Game_MAVManager : MonoBehaviour {
 
     void FixedUpdate() {
         if (input.Fire.value) {
-            MAV.GetComponent<Rigidbody>().AddRelativeForce(Vector3.forward * force_Up);
+            MAV.AddRelativeForce(Vector3.forward * force_Up);
         }
 
         if (input.Left.value) {
-            MAV.GetComponent<Rigidbody>().AddRelativeTorque(0, -torque, 0);
+            MAV.AddRelativeTorque(0, -torque, 0);
         }
         else if (input.Right.value) {
-            MAV.GetComponent<Rigidbody>().AddRelativeTorque(0, torque, 0);
+            MAV.AddRelativeTorque(0, torque, 0);
         }
     }
 }

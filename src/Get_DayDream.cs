@@ -41,7 +41,7 @@ public class Get_DayDream : MonoBehaviour
 	private void Start()
 	{
 		this.GyroRot = this.GyroMesh.rotation;
-		this.GetThread = new Thread(new ThreadStart(this.GetClient));
+		this.GetThread = new Thread(this.GetClient);
 		this.GetThread.IsBackground = true;
 		this.GetThread.Start();
 	}
@@ -55,10 +55,7 @@ public class Get_DayDream : MonoBehaviour
 			{
 				this.data = this.Get_Client.Receive(ref this.remote);
 				this.text = Encoding.UTF8.GetString(this.data);
-				this.Serd = this.text.Split(new char[]
-				{
-					'|'
-				});
+				this.Serd = this.text.Split('|');
 				lock (this)
 				{
 					this.Gyro = new Vector4(float.Parse(this.Serd[1]), float.Parse(this.Serd[2]), float.Parse(this.Serd[3]), float.Parse(this.Serd[0]));

@@ -20,13 +20,12 @@ public class HelloText : MonoBehaviour
 
 	private void Update()
 	{
-		this.hMText.text = this.hMstr.ToString();
+		this.hMText.text = this.hMstr;
 	}
 
 	private IEnumerator StartPlay(string str, float t = 0f)
 	{
 		yield return new WaitForSeconds(t);
 		this.menuAnim.Play(str);
-		yield break;
 	}
 }

@@ -17,7 +17,7 @@ public class SpawnPoint : MonoBehaviour
 
 	private void SetPos()
 	{
-		this.Player.position = base.transform.position - base.transform.forward * (float)this.offset + (Vector3)(UnityEngine.Random.insideUnitCircle * (float)this.offsetSphere);
+		this.Player.position = base.transform.position - base.transform.forward * this.offset + (Vector3)(UnityEngine.Random.insideUnitCircle * this.offsetSphere);
 	}
 
 	private void LookAt()

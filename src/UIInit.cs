@@ -34,12 +34,12 @@ public class UIInit : MonoBehaviour
 		if (this.uiType == UIType.Control)
 		{
 			this.buttonsParent = GameObject.Find("CameraActors").transform;
-			this.uiButtons = base.transform.FindChild("UIButtons").transform;
+			this.uiButtons = base.transform.FindChild("UIButtons");
 			this.HandControlHandle = base.transform.FindChild("HandControlHandle");
 			this.option = this.uiButtons.FindChild("Option").gameObject;
 			this.Back_HUD_Handle = base.transform.FindChild("OptionHUD_Back_Handle").gameObject;
 			this.Front_HUD_Handle = base.transform.FindChild("OptionHUD_Front_Handle").gameObject;
-			this.HUD_Handle_Parent = this.buttonsParent.FindChild("Cam_HUD").transform;
+			this.HUD_Handle_Parent = this.buttonsParent.FindChild("Cam_HUD");
 			this.option.SetActive(false);
 			this.Back_HUD_Handle.SetActive(false);
 			this.Front_HUD_Handle.SetActive(false);
@@ -49,12 +49,12 @@ public class UIInit : MonoBehaviour
 		else if (this.uiType == UIType.Game)
 		{
 			VRSettings.renderScale = 0.77f;
-			this.uiButtons = base.transform.FindChild("UIButtons").transform;
+			this.uiButtons = base.transform.FindChild("UIButtons");
 			this.HandControlHandle = base.transform.FindChild("HandControlHandle");
 			this.option = this.uiButtons.FindChild("Option").gameObject;
 			this.Back_HUD_Handle = base.transform.FindChild("OptionHUD_Back_Handle").gameObject;
 			this.Front_HUD_Handle = base.transform.FindChild("OptionHUD_Front_Handle").gameObject;
-			this.HUD_Handle_Parent = base.transform.FindChild("Cam_GameUI_Handle").FindChild("Cam_GameUI").transform;
+			this.HUD_Handle_Parent = base.transform.FindChild("Cam_GameUI_Handle").FindChild("Cam_GameUI");
 			Button[] componentsInChildren = this.option.GetComponentsInChildren<Button>();
 			for (int i = 0; i < componentsInChildren.Length; i++)
 			{
@@ -85,7 +85,7 @@ public class UIInit : MonoBehaviour
 		{
 			VRSettings.renderScale = 0.77f;
 			this.buttonsParent = GameObject.Find("Cam_UI_Parent").transform;
-			this.uiButtons = base.transform.FindChild("UIButtons").transform;
+			this.uiButtons = base.transform.FindChild("UIButtons");
 			this.HandControlHandle = base.transform.FindChild("HandControlHandle");
 			this.option = this.uiButtons.FindChild("Option").gameObject;
 			this.Back_HUD_Handle = base.transform.FindChild("OptionHUD_Back_Handle").gameObject;
@@ -100,10 +100,7 @@ public class UIInit : MonoBehaviour
 		}
 		if (!UIAudioManager.instance)
 		{
-			new GameObject("UIAudioManager", new Type[]
-			{
-				typeof(UIAudioManager)
-			});
+			new GameObject("UIAudioManager", typeof(UIAudioManager));
 		}
 	}
 
