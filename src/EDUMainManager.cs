@@ -173,9 +173,8 @@ public class EDUMainManager : MonoBehaviour
     IEnumerator Preload()
     {
         Preloaded = false;
-        // Starts at 2 to skip None and EDUHome; each exhibit scene is loaded once and unloaded
-        // straight away.
-        for (int i = 2; i <= (int)EDUMode.Introduce_MSL; i++)
+        // Skips None and EDUHome; each exhibit scene is loaded once and unloaded straight away.
+        for (int i = (int)EDUMode.History_Slide; i <= (int)EDUMode.Introduce_MSL; i++)
         {
             string levelName = ((EDUMode)i).ToString();
             AsyncOperation async = SceneManager.LoadSceneAsync(levelName, LoadSceneMode.Additive);

@@ -50,7 +50,7 @@ public class HistoryManager : MonoBehaviour {
 
         step_U = 1f / column;
         step_V = 1f / row;
-        targetUV = Vector2.up * (float)7 / 8;
+        targetUV = Vector2.up * (float)(row - 1) / row;
 
         ReplaceText(1);
 

@@ -145,8 +145,8 @@ public class UIBase : MonoBehaviour {
             if (ServerManager.Instance)
             {
                 ServerManager.Instance.Server_UpdateData(DataType.Experience_PreEntry, "1");
-                // Quality 0 is counted as high and any other value as low.
-                if (PlayerPrefs.GetInt("Quality") == 0)
+                // Any value other than High is counted as low.
+                if (PlayerPrefs.GetInt("Quality") == (int)QualityManager.Quality.High)
                 {
                     ServerManager.Instance.Server_UpdateData(DataType.Quality_High, "1");
                 }
@@ -247,11 +247,11 @@ public class UIBase : MonoBehaviour {
         // not changed by the user yet, so set to default.
         if (!PlayerPrefs.HasKey("Voiceover"))
         {
-            PlayerPrefs.SetInt("Voiceover", 0);
+            PlayerPrefs.SetInt("Voiceover", (int)VoiceoverManager.Voiceover.OFF);
         }
         if (!PlayerPrefs.HasKey("Quality"))
         {
-            PlayerPrefs.SetInt("Quality", 0);
+            PlayerPrefs.SetInt("Quality", (int)QualityManager.Quality.High);
         }
 
         RefreshSettingButtonsText();

@@ -12,7 +12,7 @@ public class VoiceoverManager : MonoBehaviour {
 
     void Start () {
         int voiceover = PlayerPrefs.GetInt("Voiceover");
-        if (voiceover == 0) {
+        if (voiceover == (int)Voiceover.OFF) {
             return;
         }
 
