@@ -12,13 +12,13 @@ public class GVRInput_Game : GVRInput_Experience
 
 	private bool touched;
 
-	private Vector3 V3_1;
+	private Vector3 forwardOnPlane;
 
-	private Vector3 V3_2;
+	private Vector3 downOnPlane;
 
-	public Vector3 V3_3;
+	public Vector3 rotateInput;
 
-	private Vector3 V3_4;
+	private Vector3 calibrationOffset;
 
 	public Transform Reference;
 
@@ -228,22 +228,7 @@ public class GVRInput_Game : GVRInput_Experience
 	{
 		if (!this.isgameOver)
 		{
-			this.V3_3 = new Vector3(this.f_Pitch, this.f_Row, this.f_Yaw);
-		}
-	}
-
-	private float f_Pitch
-	{
-		get
-		{
-			if (this.rotate_Row)
-			{
-				return this.V3_2.x;
-			}
-			return 0f;
-		}
-		set
-		{
+			this.rotateInput = new Vector3(this.f_Row, this.f_Yaw, this.f_Pitch);
 		}
 	}
 
@@ -251,9 +236,9 @@ public class GVRInput_Game : GVRInput_Experience
 	{
 		get
 		{
-			if (this.rotate_Yaw)
+			if (this.rotate_Row)
 			{
-				return this.V3_1.x;
+				return this.downOnPlane.x;
 			}
 			return 0f;
 		}
@@ -266,9 +251,24 @@ public class GVRInput_Game : GVRInput_Experience
 	{
 		get
 		{
+			if (this.rotate_Yaw)
+			{
+				return this.forwardOnPlane.x;
+			}
+			return 0f;
+		}
+		set
+		{
+		}
+	}
+
+	private float f_Pitch
+	{
+		get
+		{
 			if (this.rotate_Piatch)
 			{
-				return this.V3_1.z;
+				return this.forwardOnPlane.z;
 			}
 			return 0f;
 		}
@@ -279,14 +279,14 @@ public class GVRInput_Game : GVRInput_Experience
 
 	private void CalibrationCtrl()
 	{
-		this.V3_1 = Vector3.ProjectOnPlane(base.transform.forward, this.Reference.up);
-		this.V3_2 = Vector3.ProjectOnPlane(-base.transform.up, this.Reference.forward);
-		this.V3_4 = new Vector3(this.V3_1.z, this.V3_2.x, this.V3_1.x);
+		this.forwardOnPlane = Vector3.ProjectOnPlane(base.transform.forward, this.Reference.up);
+		this.downOnPlane = Vector3.ProjectOnPlane(-base.transform.up, this.Reference.forward);
+		this.calibrationOffset = new Vector3(this.forwardOnPlane.z, this.downOnPlane.x, this.forwardOnPlane.x);
 		if (this.canRotate)
 		{
 			return;
 		}
-		if (Mathf.Abs(this.V3_4.x) < 0.4f && Mathf.Abs(this.V3_4.y) < 0.4f && Mathf.Abs(this.V3_4.z) < 0.4f)
+		if (Mathf.Abs(this.calibrationOffset.x) < 0.4f && Mathf.Abs(this.calibrationOffset.y) < 0.4f && Mathf.Abs(this.calibrationOffset.z) < 0.4f)
 		{
 			this.t += Time.deltaTime;
 			if (this.t > 1f)

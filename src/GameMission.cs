@@ -112,7 +112,7 @@ public class GameMission : MonoBehaviour
 
 	private void Mission3()
 	{
-		if (this.gvrInput.V3_3.z > this.maxangles)
+		if (this.gvrInput.rotateInput.z > this.maxangles)
 		{
 			this.mission_Time += Time.deltaTime;
 		}
@@ -125,7 +125,7 @@ public class GameMission : MonoBehaviour
 
 	private void Mission4()
 	{
-		if (this.gvrInput.V3_3.z < -this.maxangles)
+		if (this.gvrInput.rotateInput.z < -this.maxangles)
 		{
 			this.mission_Time += Time.deltaTime;
 		}
@@ -140,7 +140,7 @@ public class GameMission : MonoBehaviour
 
 	private void Mission5()
 	{
-		if (this.gvrInput.V3_3.x > this.maxangles)
+		if (this.gvrInput.rotateInput.x > this.maxangles)
 		{
 			this.mission_Time += Time.deltaTime;
 		}
@@ -153,7 +153,7 @@ public class GameMission : MonoBehaviour
 
 	private void Mission6()
 	{
-		if (this.gvrInput.V3_3.x < -this.maxangles)
+		if (this.gvrInput.rotateInput.x < -this.maxangles)
 		{
 			this.mission_Time += Time.deltaTime;
 		}
@@ -168,7 +168,7 @@ public class GameMission : MonoBehaviour
 
 	private void Mission7()
 	{
-		if (this.gvrInput.V3_3.y < -this.maxangles)
+		if (this.gvrInput.rotateInput.y < -this.maxangles)
 		{
 			this.mission_Time += Time.deltaTime;
 		}
@@ -181,7 +181,7 @@ public class GameMission : MonoBehaviour
 
 	private void Mission8()
 	{
-		if (this.gvrInput.V3_3.y > this.maxangles)
+		if (this.gvrInput.rotateInput.y > this.maxangles)
 		{
 			this.mission_Time += Time.deltaTime;
 		}

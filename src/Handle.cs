@@ -24,11 +24,11 @@ public class Handle : MonoBehaviour
 		{
 			return;
 		}
-		if (this.gvr_Input.V3_3.z > this.f_offset + 0.2f)
+		if (this.gvr_Input.rotateInput.z > this.f_offset + 0.2f)
 		{
 			this.control.Fsm.GetFsmFloat("LStick_V").Value = -1f;
 		}
-		else if (this.gvr_Input.V3_3.z < -this.f_offset + 0.2f)
+		else if (this.gvr_Input.rotateInput.z < -this.f_offset + 0.2f)
 		{
 			this.control.Fsm.GetFsmFloat("LStick_V").Value = 1f;
 		}
@@ -36,11 +36,11 @@ public class Handle : MonoBehaviour
 		{
 			this.control.Fsm.GetFsmFloat("LStick_V").Value = 0f;
 		}
-		if (this.gvr_Input.V3_3.x > this.f_offset + 0.3f)
+		if (this.gvr_Input.rotateInput.x > this.f_offset + 0.3f)
 		{
 			this.control.Fsm.GetFsmFloat("LStick_H").Value = -1f;
 		}
-		else if (this.gvr_Input.V3_3.x < -this.f_offset - 0.3f)
+		else if (this.gvr_Input.rotateInput.x < -this.f_offset - 0.3f)
 		{
 			this.control.Fsm.GetFsmFloat("LStick_H").Value = 1f;
 		}
@@ -48,11 +48,11 @@ public class Handle : MonoBehaviour
 		{
 			this.control.Fsm.GetFsmFloat("LStick_H").Value = 0f;
 		}
-		if (this.gvr_Input.V3_3.y > this.f_offset + 0.2f)
+		if (this.gvr_Input.rotateInput.y > this.f_offset + 0.2f)
 		{
 			this.control.Fsm.GetFsmBool("R1").Value = true;
 		}
-		else if (this.gvr_Input.V3_3.y < -this.f_offset - 0.2f)
+		else if (this.gvr_Input.rotateInput.y < -this.f_offset - 0.2f)
 		{
 			this.control.Fsm.GetFsmBool("L1").Value = true;
 		}
