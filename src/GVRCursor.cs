@@ -56,18 +56,18 @@ public class GVRCursor : MonoBehaviour
         }
         set
         {
-            bool HitSth = false;
+            bool hitChanged = false;
             // Enter/exit callbacks fire only when the hit collider changes, not on every raycast.
             if (_hit.collider == null)
             {
                 if (value.collider != null)
-                    HitSth = true;
+                    hitChanged = true;
             }
             else if (!_hit.collider.Equals(value.collider))
             {
-                HitSth = true;
+                hitChanged = true;
             }
-            if (HitSth)
+            if (hitChanged)
             {
                 // The previous item gets OnExit before aimedItem is replaced.
                 if (aimedItem != null)

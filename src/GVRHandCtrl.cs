@@ -55,14 +55,15 @@ public class GVRHandCtrl : MonoBehaviour
             realLineLength = lineLength / Vector3.Cross(transform.forward, UIInit.instance.uiType == UIType.Game ? Vector3.right : Vector3.up).magnitude;
         }
 
-        // Liser runs before RayInfo, so the hit point dot is placed from the previous frame's hit.
-        Liser();
+        // DrawLaser runs before RayInfo, so the hit point dot is placed from the previous frame's
+        // hit.
+        DrawLaser();
         Rot();
         RayInfo();
 
     }
 
-    void Liser()
+    void DrawLaser()
     {
         lineRender.SetPosition(0, this.transform.position);
         lineRender.SetPosition(1, transform.position + transform.forward * lineLength);

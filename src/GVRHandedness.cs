@@ -22,13 +22,13 @@ public class GVRHandedness : MonoBehaviour
     void Handedness()
     {
         // Expects the LineRenderer on the first child of this object.
-        LineRenderer liser = transform.GetChild(0).GetComponent<LineRenderer>();
+        LineRenderer laser = transform.GetChild(0).GetComponent<LineRenderer>();
         if (GvrSettings.Handedness == GvrSettings.UserPrefsHandedness.Left)
         {
             // 左手
-            liser.transform.localPosition = v3_LeftHand;
-            liser.SetPosition(0, v3_LeftHand);
-            liser.SetPosition(1, v3_LeftHand + Vector3.forward);
+            laser.transform.localPosition = v3_LeftHand;
+            laser.SetPosition(0, v3_LeftHand);
+            laser.SetPosition(1, v3_LeftHand + Vector3.forward);
 
             // Mode_Parent is mirrored across x for left-handed users. If it is absent, only the
             // pointer moves.
@@ -45,9 +45,9 @@ public class GVRHandedness : MonoBehaviour
         else if (GvrSettings.Handedness == GvrSettings.UserPrefsHandedness.Right || GvrSettings.Handedness == GvrSettings.UserPrefsHandedness.Error)
         {
             // 右手或者出问题都默认右手
-            liser.transform.localPosition = v3_RightHand;
-            liser.SetPosition(0, v3_RightHand);
-            liser.SetPosition(1, v3_RightHand + Vector3.forward);
+            laser.transform.localPosition = v3_RightHand;
+            laser.SetPosition(0, v3_RightHand);
+            laser.SetPosition(1, v3_RightHand + Vector3.forward);
         }
     }
 }

@@ -132,7 +132,7 @@ public class Game_MSLManager : MonoBehaviour{
        UpdateInfoForRotate();
        // Needs MiddleWheelCenter from the call above. For example, a front-to-middle distance of 2
        // gives Atan2(2, 2) = 45°.
-       steerAngelLimit = Mathf.Atan2(MiddleWheelCenter.y - refTrans.localPosition.y, 2) * Mathf.Rad2Deg;
+       steerAngleLimit = Mathf.Atan2(MiddleWheelCenter.y - refTrans.localPosition.y, 2) * Mathf.Rad2Deg;
 
 
 
@@ -230,7 +230,7 @@ public class Game_MSLManager : MonoBehaviour{
    [SerializeField]
    [Range(-30.7077f, 30.7077f)]
    float _steerRef;
-   float steerAngelLimit;
+   float steerAngleLimit;
    [Range(10f, 50f)]
    public float steerSpeed = 45f;
    float steerRef
@@ -241,7 +241,7 @@ public class Game_MSLManager : MonoBehaviour{
        }
        set
        {
-           value = Mathf.Clamp(value, -steerAngelLimit, steerAngelLimit);
+           value = Mathf.Clamp(value, -steerAngleLimit, steerAngleLimit);
            if (value != _steerRef)
            {
                // Makes the velocity setter push motor targets again even when the speed is

@@ -36,7 +36,7 @@ public class Get_DayDream : MonoBehaviour
 
 	private string text;
 
-	private string[] Serd;
+	private string[] parts;
 
 	private void Start()
 	{
@@ -55,14 +55,14 @@ public class Get_DayDream : MonoBehaviour
 			{
 				this.data = this.Get_Client.Receive(ref this.remote);
 				this.text = Encoding.UTF8.GetString(this.data);
-				this.Serd = this.text.Split('|');
+				this.parts = this.text.Split('|');
 				lock (this)
 				{
-					this.Gyro = new Vector4(float.Parse(this.Serd[1]), float.Parse(this.Serd[2]), float.Parse(this.Serd[3]), float.Parse(this.Serd[0]));
+					this.Gyro = new Vector4(float.Parse(this.parts[1]), float.Parse(this.parts[2]), float.Parse(this.parts[3]), float.Parse(this.parts[0]));
 				}
-				this.TouchTarget = this.Serd[4];
-				this.TouchButton = this.Serd[5];
-				this.TouchPos = new Vector2(float.Parse(this.Serd[6]), float.Parse(this.Serd[7]));
+				this.TouchTarget = this.parts[4];
+				this.TouchButton = this.parts[5];
+				this.TouchPos = new Vector2(float.Parse(this.parts[6]), float.Parse(this.parts[7]));
 			}
 			catch (ObjectDisposedException)
 			{

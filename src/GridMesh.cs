@@ -17,9 +17,9 @@ public class GridMesh : MonoBehaviour {
         Vector3 pos = transform.position;
         for (int i = 0; i < 3; i++) {
             while (Mathf.Abs(deltaPos[i]) >= 10) {
-                int wei = deltaPos[i] > 0 ? -1 : 1;
-                deltaPos[i] += 10 * wei;
-                pos[i] += 10 * wei;
+                int direction = deltaPos[i] > 0 ? -1 : 1;
+                deltaPos[i] += 10 * direction;
+                pos[i] += 10 * direction;
             }
         }
         transform.position = pos;

@@ -94,10 +94,10 @@ public class HistoryManager : MonoBehaviour {
 
         // This is the frame index inside its atlas. For example, id 6 gives column 1 and row 1
         // from the top, which is offset (0.25, 0.75).
-        int valueTemp = 1 + (value - 1) % 32; //1~32
+        int frame = 1 + (value - 1) % 32; //1~32
         // The integer terms (value-1)/column and (value-1)/32 add whole-number offsets; with a
         // repeating texture they move the sample position by whole tiles.
-        targetUV = new Vector2((valueTemp - 1) % column * step_U + (value-1) / column, (row - 1 - (valueTemp - 1) / column) * step_V - (value - 1) / 32);
+        targetUV = new Vector2((frame - 1) % column * step_U + (value-1) / column, (row - 1 - (frame - 1) / column) * step_V - (value - 1) / 32);
         mats.ForEach(mat => mat.SetTextureOffset("_Tex_Movie", startUV));
 
         // Swaps the texture once per group of 32 ids; the setter only reassigns when the group

@@ -12,9 +12,9 @@ public class MenuSetActiveByTime : MonoBehaviour {
 
     void Awake()
     {
-        foreach (GameObject _oj in lists)
+        foreach (GameObject obj in lists)
         {
-            _oj.SetActive(false);
+            obj.SetActive(false);
         }
         Invoke("InvokeActive", 60);
     }
@@ -26,9 +26,9 @@ public class MenuSetActiveByTime : MonoBehaviour {
 
     void InvokeActive()
     {
-        foreach (GameObject _oj in lists)
+        foreach (GameObject obj in lists)
         {
-            _oj.SetActive(true);
+            obj.SetActive(true);
         }
     }
     void InvokeStartExp()

@@ -62,7 +62,7 @@ public class TutorialManager : MonoBehaviour {
                 Animator anim = col.GetComponent<Animator>();
                 if (anim) {
                     if (!anim.GetCurrentAnimatorStateInfo(0).IsName("Base Layer.Normal")) {
-                        StartCoroutine(T(anim));
+                        StartCoroutine(BackToNormal(anim));
                     }
                 }
             }
@@ -73,7 +73,7 @@ public class TutorialManager : MonoBehaviour {
         GVRHandCtrl.Instance.lineLength =  3.46f;
     }
 
-    IEnumerator T (Animator theAnimator) {
+    IEnumerator BackToNormal(Animator theAnimator) {
         yield return new WaitForSeconds(.3f);
         theAnimator.SetTrigger("Normal");
     }

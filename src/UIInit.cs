@@ -55,12 +55,12 @@ public class UIInit : MonoBehaviour
 			this.Back_HUD_Handle = base.transform.FindChild("OptionHUD_Back_Handle").gameObject;
 			this.Front_HUD_Handle = base.transform.FindChild("OptionHUD_Front_Handle").gameObject;
 			this.HUD_Handle_Parent = base.transform.FindChild("Cam_GameUI_Handle").FindChild("Cam_GameUI");
-			Button[] componentsInChildren = this.option.GetComponentsInChildren<Button>();
-			for (int i = 0; i < componentsInChildren.Length; i++)
+			Button[] optionButtons = this.option.GetComponentsInChildren<Button>();
+			for (int i = 0; i < optionButtons.Length; i++)
 			{
-				Debug.Log(componentsInChildren[i].name);
-				string methodName = componentsInChildren[i].name;
-				componentsInChildren[i].onClick.AddListener(delegate
+				Debug.Log(optionButtons[i].name);
+				string methodName = optionButtons[i].name;
+				optionButtons[i].onClick.AddListener(delegate
 				{
 					GameObject.Find("UIEvent").GetComponent<UIBase>().SendMessage(methodName);
 				});
