@@ -82,7 +82,7 @@ public class HistoryManager : MonoBehaviour {
         }
     }
 
-    void OnDistroy()
+    void OnDestroy()
     {
         StopAllCoroutines();
     }
