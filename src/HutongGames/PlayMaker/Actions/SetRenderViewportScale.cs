@@ -23,7 +23,7 @@ namespace HutongGames.PlayMaker.Actions
 
 		public override void OnEnter()
 		{
-			DoSetRenderScale();
+			DoSetRenderViewportScale();
 			// Without EveryFrame the viewport scale is written once when the state is entered.
 			// Otherwise OnUpdate rewrites it every frame.
 			if (!EveryFrame)
@@ -34,10 +34,10 @@ namespace HutongGames.PlayMaker.Actions
 
 		public override void OnUpdate()
 		{
-			DoSetRenderScale();
+			DoSetRenderViewportScale();
 		}
 
-		void DoSetRenderScale()
+		void DoSetRenderViewportScale()
 		{
 			VRSettings.renderViewportScale = RenderViewportScale.Value;
 		}
